@@ -1,0 +1,147 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Boo.Lang;
+using UnityEngine;
+
+[Serializable]
+public class KiwiScript : MonoBehaviour
+{
+	private GameControl gc;
+	private Light li;
+	private ParticleSystem trail;
+	private GameObject shadow;
+	[NonSerialized]
+	public static GameObject shield;
+	[NonSerialized]
+	public static bool flying;
+	private Vector3 pos;
+	
+	public virtual void Start()
+	{
+		gc = (GameControl)GameObject.FindGameObjectWithTag("GameController").GetComponent(typeof(GameControl));
+		trail = (ParticleSystem)transform.FindChild("trail").GetComponent(typeof(ParticleSystem));
+		shadow = transform.FindChild("shadow").gameObject;
+		shield = transform.FindChild("shield").gameObject;
+		li = (Light)shield.GetComponent(typeof(Light));
+		collider.isTrigger = true;
+		this.Reset();
+	}
+	
+	public virtual void Reset()
+	{
+		rigidbody.velocity = Vector3.zero;
+		rigidbody.Sleep();
+		rigidbody.useGravity = false;
+		transform.localPosition = new Vector3((float)0, (float)34, (float)-6);
+		transform.localEulerAngles = Vector3.zero;
+		shadow.active = true;
+		shield.active = false;
+		flying = false;
+	}
+	
+	public virtual void OnTriggerEnter(Collider co)
+	{
+		if (!GameControl.pause)
+		{
+			if (((UnityEngine.Object)co).name.IndexOf("fruit") == 0)
+			{
+				((UnityEngine.Component)co).gameObject.SendMessage("Magnet", SendMessageOptions.DontRequireReceiver);
+			}
+			else if (((UnityEngine.Object)co).name.IndexOf("cloud") < 0)
+			{
+				if (shield.active)
+				{
+					GameControl.source.PlayOneShot(this.gc.sounds[1]);
+					gc.effects[1].gameObject.SendMessage("Burst", transform.position, SendMessageOptions.DontRequireReceiver);
+					GameControl.source.PlayOneShot(this.gc.sounds[4]);
+					gc.effects[3].parent = ((UnityEngine.Component)co).transform.parent;
+					gc.effects[3].gameObject.SendMessage("Burst", transform.position, SendMessageOptions.DontRequireReceiver);
+					int value = -24;
+					Vector3 vector = ((UnityEngine.Component)co).transform.position;
+					float num2;
+					vector.z = (num2 = value);
+					Vector3 vector2;
+					((UnityEngine.Component)co).transform.position = (vector2 = vector);
+					shield.active = false;
+				}
+				else
+				{
+					((UnityEngine.Component)co).animation.Play();
+					shadow.active = false;
+					pos = this.transform.position;
+					gc.StartCoroutine_Auto(gc.GameOver(pos));
+					collider.isTrigger = false;
+					rigidbody.useGravity = true;
+					pos.z = pos.z + 1;
+					pos.y = pos.y - 1;
+					pos.x = pos.x + 1;
+					rigidbody.AddExplosionForce((float)300, pos, (float)4, (float)1);
+					trail.Stop();
+				}
+			}
+		}
+	}
+	
+	public virtual void Speed()
+	{
+		GameControl.source.PlayOneShot(this.gc.sounds[6]);
+		gc.effects[5].gameObject.SendMessage("Burst", transform.position, SendMessageOptions.DontRequireReceiver);
+	}
+	
+	public virtual IEnumerator Fly()
+	{
+		gc.StartCoroutine_Auto(gc.ColorFade(Color.red));
+		GameControl.source.PlayOneShot(this.gc.sounds[6]);
+		gc.effects[6].gameObject.SendMessage("Burst", transform.position, SendMessageOptions.DontRequireReceiver);
+		trail.Play();
+		flying = true;
+		while (GameControl.posyKiwi < 40 && flying)
+		{
+			while (GameControl.pause)
+			{
+				yield return typeof(WaitForEndOfFrame);
+			}
+			GameControl.posyKiwi = Mathf.Lerp(GameControl.posyKiwi, 40.1f, 8 * Time.deltaTime);
+			yield return typeof(WaitForEndOfFrame);
+		}
+		while (GameControl.posyKiwi > 34 && flying)
+		{
+			while (GameControl.pause)
+			{
+				yield return typeof(WaitForEndOfFrame);
+			}
+			GameControl.posyKiwi = Mathf.MoveTowards(GameControl.posyKiwi, 33.9f, 0.75f * Time.deltaTime);
+			if (GameControl.posyKiwi < 36 && trail.isPlaying)
+			{
+				trail.Stop();
+			}
+			yield return typeof(WaitForEndOfFrame);
+		}
+		GameControl.posyKiwi = 34;
+		trail.Stop();
+		flying = false;
+		yield break;
+	}
+	
+	public virtual IEnumerator ShieldOn()
+	{
+		gc.StartCoroutine_Auto(gc.ColorFade(Color.blue));
+		GameControl.source.PlayOneShot(this.gc.sounds[7]);
+		shield.active = true;
+		li.intensity = (float)0;
+		gc.effects[0].gameObject.SendMessage("Burst", transform.position, SendMessageOptions.DontRequireReceiver);
+		yield return new WaitForSeconds(0.2f);
+		while (li.intensity < 4)
+		{
+			li.intensity = li.intensity + 0.4f;
+			yield return typeof(WaitForEndOfFrame);
+		}
+		while (li.intensity > 0.7f)
+		{
+			li.intensity = li.intensity - 0.2f;
+			yield return typeof(WaitForEndOfFrame);
+		}
+		yield break;
+	}
+}
