@@ -1,0 +1,121 @@
+// The example host: builds the scene, runs frames and takes typed commands, one a line, printing the screen after each.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+static class Program
+{
+	static readonly Vector3 Middle = new Vector3(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2, 0);
+
+	static int Main(string[] args)
+	{
+		var seed = Array.IndexOf(args, "--seed");
+		if (seed >= 0) UnityEngine.Random.seed = int.Parse(args[seed + 1]);
+		if (args.Contains("facebook-test")) Scene.BuildFacebookTest();
+		else Scene.BuildGame();
+		Host.Run(1);
+		Print();
+		string line;
+		while (!Host.Quit && (line = Console.ReadLine()) != null)
+		{
+			Console.WriteLine("> " + line);
+			var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) continue;
+			var arg = words.Length > 1 ? words[1] : "";
+			switch (words[0])
+			{
+				case "click": Click(arg); break;
+				case "swipe": Swipe(arg); break;
+				case "drag": Drag(float.Parse(arg)); break;
+				case "key": Host.PressKey(arg); Host.Frame(); break;
+				case "wait": Host.Run(float.Parse(arg)); break;
+				case "pause": Host.Pause(float.Parse(arg)); break;
+				default: Console.WriteLine("unknown command " + words[0]); break;
+			}
+			if (words[0] != "wait") Host.Run(0.5f);
+			Print();
+		}
+		PlayerPrefs.Save();
+		return 0;
+	}
+
+	static Camera Cam2D => GameObject.FindGameObjectWithTag("Cam2D").camera;
+
+	static void Click(string name)
+	{
+		var button = Host.Objects.Where(o => o.name == name && o.active && o.collider is Collider c && c.enabled)
+			.OrderBy(o => Current() is GameObject s && o.transform.IsChildOf(s.transform) ? 0 : 1).FirstOrDefault();
+		if (button == null) { Console.WriteLine("no button " + name); return; }
+		var at = Cam2D.WorldToScreenPoint(button.transform.position);
+		Host.SetMouse(at, true, false);
+		Host.Frame();
+		Host.SetMouse(at, false, true);
+		Host.Frame();
+	}
+
+	static void Swipe(string direction)
+	{
+		var stroke = direction switch
+		{
+			"left" => new Vector3(-100, 0, 0), "right" => new Vector3(100, 0, 0),
+			"up" => new Vector3(0, 100, 0), "down" => new Vector3(0, -100, 0),
+			_ => throw new ArgumentException("swipe left|right|up|down"),
+		};
+		Host.SetMouse(Middle, true, false);
+		Host.Frame();
+		Host.SetMouse(Middle + stroke, false, false);
+		Host.Frame();
+		Host.SetMouse(Middle + stroke, false, true);
+		Host.Frame();
+	}
+
+	static void Drag(float pixels)
+	{
+		Host.SetMouse(Middle, true, false);
+		Host.Frame();
+		for (int i = 1; i <= 10; i++)
+		{
+			Host.SetMouse(Middle + new Vector3(0, pixels * i / 10, 0), false, false);
+			Host.Frame();
+		}
+		Host.SetMouse(Middle + new Vector3(0, pixels, 0), false, true);
+		Host.Frame();
+	}
+
+	static bool IsChildOf(this Transform t, Transform root) => t == root || (t.parent != null && t.parent.IsChildOf(root));
+
+	// The screen shown: the newest screen object, or the test scene's root.
+	static GameObject Current() => Host.Objects.LastOrDefault(o => o.transform.parent == null &&
+		(Scene.Screens.Any(s => o.name == s[0] + "(Clone)") || o.name == "facebook-test"));
+
+	static void Print()
+	{
+		var screen = Current();
+		var scrolled = screen == null ? 0 : screen.transform.position.y;
+		Console.WriteLine("screen " + (screen?.name.Replace("(Clone)", "") ?? "none") + (Math.Abs(scrolled) > 0.005f ? $" scrolled {scrolled:0.00}" : ""));
+		if (screen != null) PrintTree(screen.transform);
+		var kiwi = GameObject.FindGameObjectWithTag("Player");
+		if (kiwi == null) return;
+		var p = kiwi.transform.position;
+		var lane = kiwi.transform.parent.eulerAngles.z;
+		var onCliffs = Host.Objects.Where(o => o.transform.parent?.name.StartsWith("container") == true)
+			.GroupBy(o => o.GetComponent<avatar>() ? "avatar " + o.name : o.name.Replace("(Clone)", ""))
+			.Select(g => g.Key + " " + g.Count());
+		Console.WriteLine($"3d: kiwi ({p.x:0.0}, {p.y:0.0}, {p.z:0.0}) pivot {(lane > 180 ? lane - 360 : lane):0} " +
+			$"shield {(KiwiScript.shield != null && KiwiScript.shield.active ? "on" : "off")} flying {(KiwiScript.flying ? "on" : "off")}" +
+			$" | paces {GameControl.accumulated_paces} stars {GameControl.accumulated_fruit} timescale {Time.timeScale:0.00}" +
+			$" | music {(GameControl.source.isPlaying ? "on" : "off")} volume {AudioListener.volume}" +
+			$" | on cliffs: {string.Join(", ", onCliffs.OrderBy(s => s))}");
+	}
+
+	static void PrintTree(Transform t)
+	{
+		if (!t.gameObject.active) return;
+		var go = t.gameObject;
+		if (go.GetComponent<TextMesh>() is TextMesh text) Console.WriteLine($"  {go.name}: {text.text.Replace("\n", " | ")}");
+		if (go.name.StartsWith("btn_") && go.collider.enabled) Console.WriteLine("  [" + go.name + "]");
+		if (go.renderer is Renderer r && r.enabled && go.name != "box") Console.WriteLine($"  {t.parent.name}/{go.name} shown");
+		foreach (Transform child in t) PrintTree(child);
+	}
+}
