@@ -28,4 +28,15 @@ public class StartTests
 		Assert.Contains("txt: Ce jeu est un hommage", Kiwi.Screens(kiwi.Play(""))[0]);
 		Assert.Equal("FR", kiwi.Pref("locale"));
 	}
+
+	[Fact]
+	public void GermanSystemGetsTheGermanTextsAtFirstAndLaterStarts()
+	{
+		var kiwi = new Kiwi();
+		kiwi.Env["LANG"] = "de_DE.UTF-8";
+		var first = Kiwi.Screens(kiwi.Play("click btn_yes"));
+		Assert.Contains("txt: Dieses Spiel ist eine", first[0]);
+		Assert.Contains("txt: ein Tribut", first[1]);
+		Assert.Contains("txt: ein Tribut", Kiwi.Screens(kiwi.Play(""))[0]);
+	}
 }

@@ -195,7 +195,7 @@ public class GameControl : MonoBehaviour
 	    if (PlayerPrefs.GetInt("music")>0) source.Play();
         string tlang = PlayerPrefs.GetString("locale");
         if (tlang=="EN") LocaleSet.toEN();   else if (tlang=="DA")  LocaleSet.toDA();   else if (tlang=="FR") LocaleSet.toFR(); 
-        else if (tlang=="ES") LocaleSet.toES();   else if (tlang=="FR")  LocaleSet.toFR();   else if (tlang=="KL") LocaleSet.toKL(); 
+        else if (tlang=="ES") LocaleSet.toES();   else if (tlang=="DE")  LocaleSet.toDE();   else if (tlang=="KL") LocaleSet.toKL(); 
 
 		for (int idx=0; idx<4; idx++) {
 			cliffs[idx]  = transform.FindChild("cliff"+(idx+1));
