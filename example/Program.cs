@@ -115,7 +115,7 @@ static class Program
 		var go = t.gameObject;
 		if (go.GetComponent<TextMesh>() is TextMesh text) Console.WriteLine($"  {go.name}: {text.text.Replace("\n", " | ")}");
 		if (go.name.StartsWith("btn_") && go.collider.enabled) Console.WriteLine("  [" + go.name + "]");
-		if (go.renderer is Renderer r && r.enabled && go.name != "box") Console.WriteLine($"  {t.parent.name}/{go.name} shown");
+		if (go.renderer is Renderer r && r.enabled && t.parent.name.StartsWith("btn_")) Console.WriteLine($"  {t.parent.name}/{go.name} shown");
 		foreach (Transform child in t) PrintTree(child);
 	}
 }
