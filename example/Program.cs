@@ -33,7 +33,8 @@ static class Program
 				case "pause": Host.Pause(float.Parse(arg)); break;
 				default: Console.WriteLine("unknown command " + words[0]); break;
 			}
-			if (words[0] != "wait") Host.Run(0.5f);
+			// Enough frames for a screen change to finish (ScreenGet pauses the run); none while the run goes on.
+			for (int i = 0; i < 30 && words[0] != "wait" && GameControl.pause && !Host.Quit; i++) Host.Frame();
 			Print();
 		}
 		PlayerPrefs.Save();
@@ -106,8 +107,18 @@ static class Program
 			$"shield {(KiwiScript.shield != null && KiwiScript.shield.active ? "on" : "off")} flying {(KiwiScript.flying ? "on" : "off")}" +
 			$" | paces {GameControl.accumulated_paces} stars {GameControl.accumulated_fruit} timescale {Time.timeScale:0.00}" +
 			$" | music {(GameControl.source.isPlaying ? "on" : "off")} volume {AudioListener.volume}" +
-			$" | on cliffs: {string.Join(", ", onCliffs.OrderBy(s => s))}");
+			$" | on cliffs: {string.Join(", ", onCliffs.OrderBy(s => s))}" +
+			$" | ahead: {string.Join(" ", Lanes.Select(l => l.name + " [" + string.Join(", ", Ahead(p, l.x)) + "]"))}");
 	}
+
+	static readonly (string name, float x)[] Lanes = { ("L", -4.6f), ("C", 0), ("R", 4.6f) };
+
+	// What lies on the cliffs in a lane ahead of the kiwi, nearest first, as a player sees it coming.
+	static IEnumerable<string> Ahead(Vector3 kiwi, float lane) => Host.Objects
+		.Where(o => o.transform.parent?.name.StartsWith("container") == true)
+		.Select(o => (name: o.name.Replace("(Clone)", ""), at: o.transform.position))
+		.Where(o => Math.Abs(o.at.x - lane) < 2.3f && o.at.z > kiwi.z - 1 && o.at.z < kiwi.z + 40)
+		.OrderBy(o => o.at.z).Select(o => $"{o.name} {o.at.z - kiwi.z:0}");
 
 	static void PrintTree(Transform t)
 	{

@@ -84,3 +84,79 @@ public sealed class GameServer : IDisposable
 		return kiwi;
 	}
 }
+
+/// <summary>The example driven one command at a time, as a player reads each screen before the next move.</summary>
+public sealed class Session : IDisposable
+{
+	readonly Process process;
+	public readonly System.Text.StringBuilder Log = new System.Text.StringBuilder();
+	public string Screen { get; private set; }
+
+	public Session(Kiwi kiwi, string args = "--seed 7")
+	{
+		var env = new Dictionary<string, string>(kiwi.Env) { ["KIWI_PREFS"] = kiwi.Prefs };
+		process = Kiwi.Start("kiwi-example.dll", args, env);
+		Read();
+	}
+
+	public string Do(string command)
+	{
+		process.StandardInput.WriteLine(command);
+		return Read();
+	}
+
+	string Read()
+	{
+		var screen = new System.Text.StringBuilder();
+		string line;
+		while ((line = process.StandardOutput.ReadLine()) != null)
+		{
+			screen.AppendLine(line);
+			if (line.StartsWith("3d:")) break;
+		}
+		Log.Append(screen);
+		Assert.DoesNotContain("exception", screen.ToString());
+		return Screen = screen.ToString();
+	}
+
+	public string Get(string name) => System.Text.RegularExpressions.Regex.Match(Screen, name + @" (-?[\d.]+)").Groups[1].Value;
+
+	// What lies ahead in each lane: L, C, R, each a list of (object, distance).
+	public Dictionary<string, List<(string name, int distance)>> Ahead()
+	{
+		var lanes = new Dictionary<string, List<(string, int)>>();
+		foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(Screen, @"([LCR]) \[([^\]]*)\]"))
+			lanes[m.Groups[1].Value] = m.Groups[2].Value.Split(", ", StringSplitOptions.RemoveEmptyEntries)
+				.Select(s => s.Split(' ')).Select(s => (s[0], int.Parse(s[1]))).ToList();
+		return lanes;
+	}
+
+	/// <summary>One move of a player who keeps clear of obstacles, goes for what it wants when the way is clear,
+	/// and uses the wings or the shield when trapped.</summary>
+	public string Steer(string wanted = "fruit", string escape = "fly")
+	{
+		var ahead = Ahead();
+		var pivot = int.Parse(Get("pivot"));
+		var lane = pivot > 4 ? 0 : pivot < -4 ? 2 : 1;
+		var names = new[] { "L", "C", "R" };
+		int Danger(int l) => ahead[names[l]].Where(o => o.distance > -3 && (o.name.StartsWith("rock") || o.name.StartsWith("board") || o.name.StartsWith("tree")))
+			.Select(o => o.distance).DefaultIfEmpty(99).First();
+		int Want(int l) => ahead[names[l]].Where(o => o.name.StartsWith(wanted) && o.distance > -1 && o.distance < Danger(l)).Select(o => o.distance).DefaultIfEmpty(99).First();
+		var target = Enumerable.Range(0, 3).OrderBy(l => Want(l)).ThenByDescending(l => Math.Min(Danger(l), 30)).ThenBy(l => Math.Abs(l - lane)).First();
+		var step = lane + Math.Sign(target - lane);
+		if (Danger(step) <= 7) target = lane;
+		if (target == lane && Danger(lane) <= 7 && Screen.Contains($"[btn_{escape}]") && !Screen.Contains("shield on"))
+			return Do(escape == "fly" ? "key 2" : "key 3");
+		if (Screen.Contains("flying on") && Want(target) < 30 && Danger(target) > 10) return Do("key down");
+		if (target == lane) return Do("wait 0.25");
+		Do(target < lane ? "key left" : "key right");
+		return Do("wait 0.15");
+	}
+
+	public void Dispose()
+	{
+		process.StandardInput.Close();
+		process.WaitForExit();
+		process.Dispose();
+	}
+}

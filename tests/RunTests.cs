@@ -1,0 +1,77 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class RunTests
+{
+	const string Played = "i tip 4";
+
+	static Session Play(string prefs, int seed)
+	{
+		var s = new Session(Kiwi.Returning(prefs), "--seed " + seed);
+		s.Do("click btn_play");
+		return s;
+	}
+
+	[Fact]
+	public void ALongRunCountsPacesDressesTheCliffsFromThePoolsAndSpeedsUp()
+	{
+		using var s = Play(Played + ";i fruit 2000", 1);
+		var seen = "";
+		for (int i = 0; i < 400 && s.Screen.Contains("screen scr_game"); i++) seen += s.Steer("nothing");
+		Assert.True(int.Parse(s.Get("paces")) >= 60, s.Screen);
+		foreach (var kind in new[] { "fruit", "cloud1", "cloud2", "cloud3", "rock1", "rock2", "board1", "board2", "board3", "tree1", "tree2", "tree3" })
+			Assert.Contains(kind + " ", string.Join(" ", Regex.Matches(seen, "on cliffs:[^|]*").Select(m => m.Value)));
+		Assert.Matches(@"txt: [6-9]\d/0 \| paces", s.Screen);
+		var scales = Regex.Matches(seen, @"timescale (\d\.\d\d)").Select(m => m.Groups[1].Value).Distinct().ToList();
+		Assert.Equal(new[] { "1.03", "1.06", "1.09", "1.12" }, scales.Take(4));
+	}
+
+	[Fact]
+	public void SwipesAndArrowKeysMoveTheKiwiALaneOrAStepWithinBounds()
+	{
+		var screens = Kiwi.Returning(Played).Play("click btn_play;swipe left;wait 0.5;swipe left;wait 0.5;key right;key right;key right;wait 0.6;" +
+			"swipe down;key down;wait 0.5;swipe up;key up;key up;wait 0.5").Split("> wait");
+		Assert.Contains("kiwi (-4.7, 33.7, ", screens[1]);
+		Assert.Contains("pivot 8 ", screens[2]);
+		Assert.Contains("kiwi (4.7, 33.7, ", screens[3]);
+		Assert.Contains("kiwi (4.5, 31.7, ", screens[4]);
+		Assert.Contains("kiwi (4.7, 33.7, ", screens[5]);
+	}
+
+	[Fact]
+	public void StarsFlyToTheKiwiAndCount_PurpleGivesWings_GreenTheJet()
+	{
+		using var s = Play(Played + ";i fruit 2000", 3);
+		var log = "";
+		var counted = false;
+		for (int i = 0; i < 250 && s.Screen.Contains("screen scr_game"); i++)
+		{
+			var stars = int.Parse(s.Get("stars"));
+			log += s.Steer("fruit", "shield");
+			counted |= int.Parse(s.Get("stars")) == stars + 1;
+		}
+		Assert.True(counted);
+		Assert.DoesNotContain("> key 2", log);
+		Assert.Contains("flying on", log);
+		Assert.Matches(@"timescale [3-9]\.", log);
+	}
+
+	[Fact]
+	public void BlueGivesTheShield()
+	{
+		using var s = Play(Played + ";i fruit 2000", 1);
+		var log = "";
+		for (int i = 0; i < 250 && !log.Contains("shield on"); i++) log += s.Steer("fruitblue");
+		Assert.Contains("shield on", log);
+		Assert.DoesNotContain("> key 3", log);
+	}
+
+	[Fact]
+	public void TheMagnetWidensThePickup()
+	{
+		int StarsAfter5s(string prefs) => int.Parse(Regex.Matches(Kiwi.Returning(prefs).Play("click btn_play;" + string.Join(";", Enumerable.Repeat("wait 0.5", 10))),
+			@"stars (\d+)").Last().Groups[1].Value);
+		Assert.True(StarsAfter5s(Played + ";i iMagnet 1") > StarsAfter5s(Played));
+	}
+}
