@@ -131,6 +131,8 @@ public sealed class Session : IDisposable
 		return lanes;
 	}
 
+	public static bool IsObstacle(string name) => name.StartsWith("rock") || name.StartsWith("board") || name.StartsWith("tree");
+
 	/// <summary>One move of a player who keeps clear of obstacles, goes for what it wants when the way is clear,
 	/// and uses the wings or the shield when trapped.</summary>
 	public string Steer(string wanted = "fruit", string escape = "fly")
@@ -139,7 +141,7 @@ public sealed class Session : IDisposable
 		var pivot = int.Parse(Get("pivot"));
 		var lane = pivot > 4 ? 0 : pivot < -4 ? 2 : 1;
 		var names = new[] { "L", "C", "R" };
-		int Danger(int l) => ahead[names[l]].Where(o => o.distance > -3 && (o.name.StartsWith("rock") || o.name.StartsWith("board") || o.name.StartsWith("tree")))
+		int Danger(int l) => ahead[names[l]].Where(o => o.distance > -3 && IsObstacle(o.name))
 			.Select(o => o.distance).DefaultIfEmpty(99).First();
 		int Want(int l) => ahead[names[l]].Where(o => o.name.StartsWith(wanted) && o.distance > -1 && o.distance < Danger(l)).Select(o => o.distance).DefaultIfEmpty(99).First();
 		var target = Enumerable.Range(0, 3).OrderBy(l => Want(l)).ThenByDescending(l => Math.Min(Danger(l), 30)).ThenBy(l => Math.Abs(l - lane)).First();

@@ -74,4 +74,76 @@ public class RunTests
 			@"stars (\d+)").Last().Groups[1].Value);
 		Assert.True(StarsAfter5s(Played + ";i iMagnet 1") > StarsAfter5s(Played));
 	}
+
+	[Fact]
+	public void PowerUpsShowWhenAffordable_AShotKnocksAnObstacleAway_WingsFly_AShieldTakesOneCrash()
+	{
+		using var s = Play(Played + ";i fruit 60", 5);
+		Assert.Contains("[btn_fire]", s.Screen);
+		Assert.Contains("[btn_fly]", s.Screen);
+		Assert.Contains("[btn_shield]", s.Screen);
+
+		(string name, int distance) Coming() => s.Ahead()["C"].FirstOrDefault(o => Session.IsObstacle(o.name) && o.distance > 10);
+		while (Coming().name == null) s.Do("wait 0.25");
+		var target = Coming();
+		s.Do("click btn_fire");
+		Assert.Equal("50", s.Get("stars"));
+		s.Do("wait 0.5");
+		Assert.DoesNotContain(s.Ahead()["C"], o => o.name == target.name && System.Math.Abs(o.distance - (target.distance - 6)) < 4);
+
+		s.Do("key 3");
+		Assert.Contains("shield on", s.Screen);
+		Assert.Equal("20", s.Get("stars"));
+		Assert.DoesNotContain("[btn_shield]", s.Screen);
+		while (s.Screen.Contains("shield on")) s.Do("wait 0.25");
+		Assert.Contains("screen scr_game", s.Screen);
+
+		s.Do("key 2");
+		s.Do("wait 1");
+		Assert.Contains("flying on", s.Screen);
+		Assert.True(float.Parse(Regex.Match(s.Screen, @"kiwi \([-\d.]+, ([\d.]+)").Groups[1].Value) > 38);
+		Assert.DoesNotContain("[btn_fire]", s.Screen);
+		Assert.DoesNotContain("[btn_fly]", s.Screen);
+	}
+
+	[Fact]
+	public void ACrashWithoutANewBestSavesTheStarsAndStartsAgain_TheFirstPlaysShowTips()
+	{
+		var kiwi = Kiwi.Returning("i paces 100");
+		using var s = new Session(kiwi, "--seed 2");
+		s.Do("click btn_play");
+		foreach (var tip in new[] { "Tip 1: Swipe", "Tip 2: Collect", "Tip 3: You can", "Tip 4: Connect" })
+		{
+			while (!s.Screen.Contains("screen scr_output")) s.Do("wait 0.5");
+			Assert.Contains("txt: " + tip, s.Screen);
+			Assert.Equal(s.Get("stars"), kiwi.Pref("fruit"));
+			s.Do("click btn_yes");
+			Assert.Contains("txt: 0/100 | paces", s.Screen);
+		}
+		while (!s.Screen.Contains("screen blank")) s.Do("wait 0.5");
+		while (s.Screen.Contains("screen blank")) s.Do("wait 0.5");
+		Assert.Contains("screen scr_game", s.Screen);
+	}
+
+	[Fact]
+	public void ANewBestShowsTheRecordAndCountsItsStarsUp()
+	{
+		var kiwi = Kiwi.Returning(Played + ";i fruit 5");
+		using var s = new Session(kiwi, "--seed 2");
+		s.Do("click btn_play");
+		while (!s.Screen.Contains("txt1: New Record!")) s.Do("wait 0.5");
+		var paces = int.Parse(s.Get("paces"));
+		Assert.Contains($"txt2: {paces} paces", s.Screen);
+		s.Do("wait 3");
+		Assert.Contains($"txt3: {5 + paces}", s.Screen);
+		Assert.Equal(paces.ToString(), kiwi.Pref("paces"));
+		Assert.Equal((5 + paces).ToString(), kiwi.Pref("fruit"));
+		s.Do("click btn_yes");
+		s.Do("wait 0.5");
+		Assert.Contains($"txt: 0/{paces} | paces", s.Screen);
+
+		var shop = Kiwi.Returning(Played).Play("click btn_play;wait 10;click btn_shop;wait 1");
+		Assert.Contains("screen scr_record", shop);
+		Assert.StartsWith("scr_shop", Kiwi.Screens(shop).Last());
+	}
 }
