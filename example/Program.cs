@@ -14,7 +14,7 @@ static class Program
 		if (seed >= 0) UnityEngine.Random.seed = int.Parse(args[seed + 1]);
 		if (args.Contains("facebook-test")) Scene.BuildFacebookTest();
 		else Scene.BuildGame();
-		Host.Run(1);
+		for (int i = 0; i < 60; i++) Step();
 		Print();
 		string line;
 		while (!Host.Quit && (line = Console.ReadLine()) != null)
@@ -28,17 +28,28 @@ static class Program
 				case "click": Click(arg); break;
 				case "swipe": Swipe(arg); break;
 				case "drag": Drag(float.Parse(arg)); break;
-				case "key": Host.PressKey(arg); Host.Frame(); break;
-				case "wait": Host.Run(float.Parse(arg)); break;
+				case "key": Host.PressKey(arg); Step(); break;
+				case "wait": for (int i = 0; i < Math.Round(float.Parse(arg) * 60) && !Host.Quit; i++) Step(); break;
 				case "pause": Host.Pause(float.Parse(arg)); break;
 				default: Console.WriteLine("unknown command " + words[0]); break;
 			}
 			// Enough frames for a screen change to finish (ScreenGet pauses the run); none while the run goes on.
-			for (int i = 0; i < 30 && words[0] != "wait" && GameControl.pause && !Host.Quit; i++) Host.Frame();
+			for (int i = 0; i < 30 && words[0] != "wait" && GameControl.pause && !Host.Quit; i++) Step();
 			Print();
 		}
 		PlayerPrefs.Save();
 		return 0;
+	}
+
+	static GameObject candidate, announced;
+	static readonly List<GameObject> passed = new List<GameObject>();
+
+	// A frame; a screen that came up stays noted once its Start has run, so that screens passed between prints are shown too.
+	static void Step()
+	{
+		Host.Frame();
+		if (candidate && candidate != announced) passed.Add(announced = candidate);
+		candidate = Current();
 	}
 
 	static Camera Cam2D => GameObject.FindGameObjectWithTag("Cam2D").camera;
@@ -50,9 +61,9 @@ static class Program
 		if (button == null) { Console.WriteLine("no button " + name); return; }
 		var at = Cam2D.WorldToScreenPoint(button.transform.position);
 		Host.SetMouse(at, true, false);
-		Host.Frame();
+		Step();
 		Host.SetMouse(at, false, true);
-		Host.Frame();
+		Step();
 	}
 
 	static void Swipe(string direction)
@@ -64,24 +75,24 @@ static class Program
 			_ => throw new ArgumentException("swipe left|right|up|down"),
 		};
 		Host.SetMouse(Middle, true, false);
-		Host.Frame();
+		Step();
 		Host.SetMouse(Middle + stroke, false, false);
-		Host.Frame();
+		Step();
 		Host.SetMouse(Middle + stroke, false, true);
-		Host.Frame();
+		Step();
 	}
 
 	static void Drag(float pixels)
 	{
 		Host.SetMouse(Middle, true, false);
-		Host.Frame();
+		Step();
 		for (int i = 1; i <= 10; i++)
 		{
 			Host.SetMouse(Middle + new Vector3(0, pixels * i / 10, 0), false, false);
-			Host.Frame();
+			Step();
 		}
 		Host.SetMouse(Middle + new Vector3(0, pixels, 0), false, true);
-		Host.Frame();
+		Step();
 	}
 
 	static bool IsChildOf(this Transform t, Transform root) => t == root || (t.parent != null && t.parent.IsChildOf(root));
@@ -93,6 +104,9 @@ static class Program
 	static void Print()
 	{
 		var screen = Current();
+		foreach (var gone in passed.Where(g => g != screen))
+			Console.WriteLine($"passed {gone.name.Replace("(Clone)", "")}: " + string.Join(" | ", Texts(gone.transform)));
+		passed.Clear();
 		var scrolled = screen == null ? 0 : screen.transform.position.y;
 		Console.WriteLine("screen " + (screen?.name.Replace("(Clone)", "") ?? "none") + (Math.Abs(scrolled) > 0.005f ? $" scrolled {scrolled:0.00}" : ""));
 		if (screen != null) PrintTree(screen.transform);
@@ -119,6 +133,9 @@ static class Program
 		.Select(o => (name: o.name.Replace("(Clone)", ""), at: o.transform.position))
 		.Where(o => Math.Abs(o.at.x - lane) < 2.3f && o.at.z > kiwi.z - 1 && o.at.z < kiwi.z + 40)
 		.OrderBy(o => o.at.z).Select(o => $"{o.name} {o.at.z - kiwi.z:0}");
+
+	static IEnumerable<string> Texts(Transform t) =>
+		(t.GetComponent<TextMesh>() is TextMesh m ? new[] { m.text.Replace("\n", " ") } : new string[0]).Concat(t.Cast<Transform>().SelectMany(Texts));
 
 	static void PrintTree(Transform t)
 	{

@@ -1,6 +1,7 @@
 // Stand-in of the Prime31 Facebook plugin (FacebookAndroid, Facebook): signs in the account that FACEBOOK_USER names
 // when the graph stand-in knows it, and talks to the graph through the engine's WWW. Results come on a later frame:
-// sign-in and dialogs are reported in the text of the TextMesh on the GameController, graph requests to their handler.
+// sign-in and dialogs, which the player taps through, half a second later in the text of the TextMesh on the
+// GameController; graph requests to their handler.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,7 +17,7 @@ public static class FacebookAndroid
 
 	static IEnumerator Login()
 	{
-		yield return null;
+		yield return new WaitForSeconds(0.5f);
 		var account = Environment.GetEnvironmentVariable("FACEBOOK_USER");
 		if (!string.IsNullOrEmpty(account) && new WWW(Facebook.Graph(account + "?fields=id", account)).error == null)
 			session = account;
@@ -36,7 +37,7 @@ public static class FacebookAndroid
 
 	static IEnumerator Dialog(string dialogType, Dictionary<string, string> parameters)
 	{
-		yield return null;
+		yield return new WaitForSeconds(0.5f);
 		bool posted = false;
 		if (session != null)
 		{
