@@ -49,12 +49,13 @@ public sealed class Kiwi
 /// <summary>The server stand-in on a free loopback port, with its own players file.</summary>
 public sealed class GameServer : IDisposable
 {
-	public readonly string Players = Path.GetTempFileName();
+	public readonly string Players;
 	public readonly string Url;
 	Process process;
 
-	public GameServer(string seed = "1002|12\n1003|5\n1004|30")
+	public GameServer(string seed = "1002|12\n1003|5\n1004|30", string players = null)
 	{
+		Players = players ?? Path.GetTempFileName();
 		var listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
 		listener.Start();
 		var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
@@ -62,7 +63,7 @@ public sealed class GameServer : IDisposable
 		Url = "http://127.0.0.1:" + port;
 		var seedFile = Path.GetTempFileName();
 		File.WriteAllText(seedFile, seed);
-		File.WriteAllText(Players, "");
+		if (players == null) File.WriteAllText(Players, "");
 		process = Kiwi.Start("kiwi-server.dll", $"{port} {Players} {seedFile}", new Dictionary<string, string>());
 		Assert.StartsWith("listening", process.StandardOutput.ReadLine());
 	}
@@ -70,6 +71,9 @@ public sealed class GameServer : IDisposable
 	public string Player(string uid) => File.ReadAllLines(Players).FirstOrDefault(l => l.StartsWith(uid + "|"));
 
 	public string Get(string path) => new System.Net.Http.HttpClient().GetStringAsync(Url + path).Result;
+
+	public void Post(string path, Dictionary<string, string> form) =>
+		new System.Net.Http.HttpClient().PostAsync(Url + path, new System.Net.Http.FormUrlEncodedContent(form)).Result.EnsureSuccessStatusCode();
 
 	public void Dispose()
 	{
