@@ -204,7 +204,6 @@ namespace UnityEngine
 	{
 		Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
 		public AnimationClip clip { get; set; }
-		public string playing { get; private set; }
 
 		public AnimationClip GetClip(string name)
 		{
@@ -212,9 +211,9 @@ namespace UnityEngine
 			return c;
 		}
 
-		public bool Play() { playing = clip?.name ?? "default"; return true; }
-		public void PlayQueued(string animation, QueueMode queue) => playing = animation;
-		public void CrossFade(string animation, float fadeLength) => playing = animation;
+		public bool Play() => clip != null;
+		public void PlayQueued(string animation, QueueMode queue) { }
+		public void CrossFade(string animation, float fadeLength) { }
 
 		internal override Component CloneFor(GameObject go)
 		{

@@ -87,12 +87,6 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
-		/// <summary>Runs frames for that many seconds of unscaled time, or until the application quits.</summary>
-		public static void Run(float seconds)
-		{
-			for (int i = 0; i < Math.Round(seconds * 60) && !Quit; i++) Frame();
-		}
-
 		static List<MonoBehaviour> Behaviours()
 		{
 			var list = new List<MonoBehaviour>();
