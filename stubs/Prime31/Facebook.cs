@@ -62,9 +62,9 @@ public sealed class Facebook
 	static IEnumerator Request(string path, Action<string, object> completionHandler)
 	{
 		yield return null;
+		if (FacebookAndroid.session == null) { completionHandler("no session", null); yield break; }
 		var data = new WWW(Graph(path, FacebookAndroid.session));
-		if (FacebookAndroid.session == null) completionHandler("no session", null);
-		else if (data.error != null) completionHandler(data.error, null);
+		if (data.error != null) completionHandler(data.error, null);
 		else completionHandler(null, Prime31.Json.Decode(data.text));
 	}
 }

@@ -53,16 +53,18 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public Transform transform { get; private set; }
 
-		public GameObject(string name) : this(name, true) { }
+		public GameObject(string name) : this(name, true)
+		{
+			if (!Host.MakingPrefabs) ComeToLife();
+		}
 
+		// A bare object for a copy, which comes to life once its components are there.
 		internal GameObject(string name, bool withTransform)
 		{
 			this.name = name;
 			if (withTransform) transform = AddComponent<Transform>();
-			if (!Host.MakingPrefabs) ComeToLife();
 		}
 
-		public GameObject gameObject => this;
 		public bool active { get => isActive; set => isActive = value; }
 
 		public void SetActiveRecursively(bool state)
@@ -142,7 +144,7 @@ namespace UnityEngine
 			live = true;
 			Host.objects.Add(this);
 			foreach (var c in components.ToArray()) if (c is MonoBehaviour mb) mb.Wake();
-			foreach (var child in transform?.children ?? new List<Transform>()) child.gameObject.ComeToLife();
+			foreach (var child in transform.children) child.gameObject.ComeToLife();
 		}
 
 		internal void DestroyTree()
@@ -159,7 +161,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
-		public string tag => gameObject.tag;
 
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
@@ -219,7 +220,6 @@ namespace UnityEngine
 		internal void Attach(Transform parent) { p = parent; parent.children.Add(this); }
 
 		public Vector3 localPosition { get => lp; set => lp = value; }
-		public Quaternion localRotation { get => lr; set => lr = value; }
 		public Vector3 localScale { get => ls; set => ls = value; }
 		public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 		public Vector3 lossyScale => p == null ? ls : Vector3.Scale(ls, p.lossyScale);
