@@ -114,7 +114,8 @@ static class Program
 		if (kiwi == null) return;
 		var p = kiwi.transform.position;
 		var lane = kiwi.transform.parent.eulerAngles.z;
-		var onCliffs = Host.Objects.Where(o => o.transform.parent?.name.StartsWith("container") == true)
+		var riding = Host.Objects.Where(o => o.transform.parent?.name.StartsWith("container") == true).ToList();
+		var onCliffs = riding
 			.GroupBy(o => o.GetComponent<avatar>() ? "avatar " + o.name : o.name.Replace("(Clone)", ""))
 			.Select(g => g.Key + " " + g.Count());
 		Console.WriteLine($"3d: kiwi ({p.x:0.0}, {p.y:0.0}, {p.z:0.0}) pivot {(lane > 180 ? lane - 360 : lane):0} " +
@@ -122,14 +123,13 @@ static class Program
 			$" | paces {GameControl.accumulated_paces} stars {GameControl.accumulated_fruit} timescale {Time.timeScale:0.00}" +
 			$" | music {(GameControl.source.isPlaying ? "on" : "off")} volume {AudioListener.volume}" +
 			$" | on cliffs: {string.Join(", ", onCliffs.OrderBy(s => s))}" +
-			$" | ahead: {string.Join(" ", Lanes.Select(l => l.name + " [" + string.Join(", ", Ahead(p, l.x)) + "]"))}");
+			$" | ahead: {string.Join(" ", Lanes.Select(l => l.name + " [" + string.Join(", ", Ahead(riding, p, l.x)) + "]"))}");
 	}
 
 	static readonly (string name, float x)[] Lanes = { ("L", -4.6f), ("C", 0), ("R", 4.6f) };
 
 	// What lies on the cliffs in a lane ahead of the kiwi, nearest first, as a player sees it coming.
-	static IEnumerable<string> Ahead(Vector3 kiwi, float lane) => Host.Objects
-		.Where(o => o.transform.parent?.name.StartsWith("container") == true)
+	static IEnumerable<string> Ahead(IEnumerable<GameObject> riding, Vector3 kiwi, float lane) => riding
 		.Select(o => (name: o.name.Replace("(Clone)", ""), at: o.transform.position))
 		.Where(o => Math.Abs(o.at.x - lane) < 2.3f && o.at.z > kiwi.z - 1 && o.at.z < kiwi.z + 40)
 		.OrderBy(o => o.at.z).Select(o => $"{o.name} {o.at.z - kiwi.z:0}");
