@@ -26,10 +26,10 @@ public class scr_quit : MonoBehaviour
     			ray = ca.ScreenPointToRay(Input.mousePosition);
 				    if (Physics.Raycast(ray,out hit,30))
 				    {
-					    toggled=true;
 					    hitname=hit.collider.gameObject.name.ToString();
 					    if (hitname.IndexOf("btn_")==0)
-					    {	hit.collider.animation.Play();
+					    {	toggled=true;
+					    		hit.collider.animation.Play();
 								switch (hitname)
 								{
 									case "btn_no":	gc.StartCoroutine(gc.ScreenGet(GameControl.screen_save));		break;
