@@ -20,8 +20,12 @@ public class RunTests
 		var seen = "";
 		for (int i = 0; i < 400 && s.Screen.Contains("screen scr_game"); i++) seen += s.Steer("nothing");
 		Assert.True(int.Parse(s.Get("paces")) >= 60, s.Screen);
+		var riding = string.Join(" ", Regex.Matches(seen, "on cliffs:[^|]*").Select(m => m.Value));
 		foreach (var kind in new[] { "fruit", "cloud1", "cloud2", "cloud3", "rock1", "rock2", "board1", "board2", "board3", "tree1", "tree2", "tree3" })
-			Assert.Contains(kind + " ", string.Join(" ", Regex.Matches(seen, "on cliffs:[^|]*").Select(m => m.Value)));
+			Assert.Contains(kind + " ", riding);
+		// Beside the lanes stand mostly clouds, rocks and trees, and a star now and then.
+		var counts = Regex.Matches(riding, @"(\w+) (\d+)").GroupBy(m => m.Groups[1].Value == "fruit", m => int.Parse(m.Groups[2].Value)).ToDictionary(g => g.Key, g => g.Sum());
+		Assert.True(counts[true] < counts[false], riding);
 		Assert.Matches(@"txt: [6-9]\d/0 \| paces", s.Screen);
 		var scales = Regex.Matches(seen, @"timescale (\d\.\d\d)").Select(m => m.Groups[1].Value).Distinct().ToList();
 		Assert.Equal(new[] { "1.03", "1.06", "1.09", "1.12" }, scales.Take(4));

@@ -267,7 +267,6 @@ namespace UnityEngine
 
 		internal void Wake()
 		{
-			Call("Main", null);
 			Call("Awake", null);
 		}
 

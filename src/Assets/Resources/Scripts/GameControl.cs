@@ -578,7 +578,7 @@ public class GameControl : MonoBehaviour
 	
 	[System.NonSerialized] public static int accumulated_paces = 0;
 	
-	public virtual void Main() 
+	public virtual void Awake() 
 
 	{
 	    extras[0] = 0 ; extras[1] = 1 ; extras[2] = 2 ; extras[3] = 3 ; extras[4] = 4 ; extras[5] = 5 ; extras[6] = 9 ; extras[7] = 10 ; extras[8] = 11 ; 
