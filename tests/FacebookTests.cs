@@ -53,6 +53,10 @@ public class FacebookTests
 			Assert.Equal("music|0", kiwi.Pref("1001"));
 			s.Do("click btn_sound");
 			Assert.Equal("music,sound|0,0", kiwi.Pref("1001"));
+			s.Do("click btn_play");
+			while (!s.Screen.Contains("New Record!")) s.Do("wait 0.5");
+			s.Do("wait 5");
+			Assert.StartsWith("music,sound,fruit,paces|0,0,", kiwi.Pref("1001"));
 		}
 		using var again = new GameServer("", server.Players);
 		again.Connected(kiwi).Play("wait 2");
@@ -119,9 +123,9 @@ public class FacebookTests
 	}
 
 	[Fact]
-	public void AfterFiveMinutesAwayTheDataIsRefreshed()
+	public void AfterFiveMinutesAwayTheDataIsRefreshed_OrTheFailureShows()
 	{
-		using var server = new GameServer();
+		var server = new GameServer();
 		var kiwi = server.Connected(Kiwi.Returning(), "1002");
 		using var s = new Session(kiwi);
 		foreach (var command in Connect.Split(';')) s.Do(command);
@@ -131,6 +135,10 @@ public class FacebookTests
 		s.Do("pause 400");
 		s.Do("wait 1");
 		Assert.Equal("40", kiwi.Pref("paces"));
+		server.Dispose();
+		s.Do("pause 400");
+		s.Do("wait 1");
+		Assert.Contains("txt: The connection could not | be established.", s.Screen);
 	}
 
 	[Fact]

@@ -111,7 +111,7 @@ public class ConnectScript : MonoBehaviour {
 		}
 
 		yield return data;
-		if(!String.IsNullOrEmpty(data.error) && ranking) { Connect_fail(); yield break; }
+		if(!String.IsNullOrEmpty(data.error)) { if(ranking) Connect_fail(); yield break; }
 
 		Array arr = data.text.Split("|"[0]);
 		fbscore.Clear();
@@ -229,7 +229,7 @@ public class ConnectScript : MonoBehaviour {
 
 		data = new WWW(url_load,form);
 		yield return data;
-		if(!String.IsNullOrEmpty(data.error) || data.text.IndexOf("error")>=0) { Connect_fail(); }
+		if(!String.IsNullOrEmpty(data.error) || data.text.IndexOf("error")>=0) { Connect_fail(); yield break; }
 		else if( data.text.IndexOf("user created")>=0) {
 			PlayerPrefs.SetString("uid",uid);
 			PlayerPrefs.Save();
