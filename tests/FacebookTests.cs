@@ -58,12 +58,19 @@ public class FacebookTests
 			s.Do("wait 5");
 			Assert.StartsWith("music,sound,fruit,paces|0,0,", kiwi.Pref("1001"));
 		}
+		var paces = kiwi.Pref("paces");
 		using var again = new GameServer("", server.Players);
 		again.Connected(kiwi).Play("wait 2");
 		Assert.Null(kiwi.Pref("1001"));
 		Assert.Equal("0", kiwi.Pref("music"));
 		Assert.Equal("0", kiwi.Pref("sound"));
 		Assert.Equal("1", kiwi.Pref("i50"));
+		Assert.Equal(paces, kiwi.Pref("paces"));
+		Assert.Equal($"1001|0|0|0|0|0|1|0|0|{kiwi.Pref("fruit")}|{paces}|EN", again.Player("1001"));
+
+		var behind = again.Connected(Kiwi.Returning("s uid 1001;s 1001 fruit|5"));
+		behind.Play("wait 2");
+		Assert.Equal(kiwi.Pref("fruit"), behind.Pref("fruit"));
 	}
 
 	[Fact]

@@ -268,8 +268,10 @@ public class ConnectScript : MonoBehaviour {
 						else if(key[i] as string=="paces" && 
 								UnityBuiltins.parseInt(val[i] as string)>PlayerPrefs.GetInt("paces")) 
 							     PlayerPrefs.SetInt   (key[i] as string ,UnityBuiltins.parseInt(val[i] as string));
-						else PlayerPrefs.SetInt(key[i] as string ,UnityBuiltins.parseInt(val[i] as string));
-				PlayerPrefs.DeleteKey(uid);
+						else if(key[i] as string!="fruit" && key[i] as string!="paces") PlayerPrefs.SetInt(key[i] as string ,UnityBuiltins.parseInt(val[i] as string));
+				for(int i=0; i<val.length; i++) val[i] = key[i] as string=="locale" ? PlayerPrefs.GetString("locale") : PlayerPrefs.GetInt(key[i] as string).ToString();
+				PlayerPrefs.SetString(uid, key.Join(",")+"|"+val.Join(","));
+				StartCoroutine(UpdateQue());
 			}
 
 			PlayerPrefs.Save();
