@@ -124,9 +124,10 @@ public class FacebookTests
 	public void AFriendsAvatarStandsOnTheCliffAtThePaceOfTheirBest()
 	{
 		using var server = new GameServer();
-		var output = server.Connected(Kiwi.Returning("i tip 4")).Play(Connect + ";click btn_play;" + string.Join(";", Enumerable.Repeat("wait 0.5", 8)), "--seed 2");
-		var paces = System.Text.RegularExpressions.Regex.Matches(output, @"paces (\d+) .*on cliffs: avatar 1003 1").Select(m => m.Groups[1].Value).First();
-		Assert.Equal("2", paces);
+		var waits = string.Join(";", Enumerable.Repeat("wait 0.5", 8));
+		var runs = server.Connected(Kiwi.Returning("i tip 4")).Play(Connect + ";click btn_play;" + waits + ";wait 8;click btn_yes;" + waits, "--seed 2").Split("> click btn_yes");
+		foreach (var run in runs)
+			Assert.Equal("2", System.Text.RegularExpressions.Regex.Matches(run, @"paces (\d+) .*on cliffs: avatar 1003 1").Select(m => m.Groups[1].Value).First());
 	}
 
 	[Fact]

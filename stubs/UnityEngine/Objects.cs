@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -98,6 +99,9 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>() where T : Component => (T)GetComponentInChildren(typeof(T));
 
+		public T[] GetComponentsInChildren<T>() where T : Component =>
+			(isActive && GetComponent<T>() is T c ? new[] { c } : new T[0]).Concat(transform.children.SelectMany(t => t.gameObject.GetComponentsInChildren<T>())).ToArray();
+
 		public static GameObject FindGameObjectWithTag(string tag) =>
 			Host.objects.Find(o => o.isActive && !o.destroyed && o.tag == tag);
 
@@ -166,6 +170,7 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 		public Component GetComponentInChildren(Type type) => gameObject.GetComponentInChildren(type);
 		public T GetComponentInChildren<T>() where T : Component => gameObject.GetComponentInChildren<T>();
+		public T[] GetComponentsInChildren<T>() where T : Component => gameObject.GetComponentsInChildren<T>();
 
 		public Collider collider => gameObject.collider;
 		public Animation animation => gameObject.animation;

@@ -1209,6 +1209,12 @@ public class GameControl : MonoBehaviour
 			tempObject.parent = transform;
 		}
 		
+		foreach (avatar _o15 in GetComponentsInChildren<avatar>()) {
+		    tempObject = _o15.transform;
+			tempObject.position = new Vector3(tempObject.position.x, tempObject.position.y, -50);
+			tempObject.parent = transform;
+		}
+		
 		if (PlayerPrefs.HasKey("i200")) { 
 		  StartFrom(200) ;
 		}  else if (PlayerPrefs.HasKey("i100")) { 
