@@ -41,12 +41,13 @@ public class scr_record : MonoBehaviour {
 			yield return new WaitForSeconds(0.2f);
 			float time = 2;
 			var step = time / diff;
+			var end = Time.time + time;
 			while (diff > 0){
 				diff --;
 				fruit++;
 				GameControl.source.PlayOneShot(gc.sounds[0]);
 				txt3.text = fruit.ToString();
-				yield return new WaitForSeconds(step);
+				if (Time.time + diff * step < end) yield return new WaitForSeconds(step);
 			}
 		}
 		transform.FindChild("btn_yes").gameObject.SetActiveRecursively(true);
