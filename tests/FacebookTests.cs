@@ -106,6 +106,10 @@ public class FacebookTests
 		Assert.Contains("txt1: New Record!", output);
 		Assert.Contains("\"name\":\"Kiwi! the game\"", server.Get("/1001/feed"));
 		Assert.StartsWith("scr_record", Kiwi.Screens(output).Last());
+
+		var known = server.Connected(Kiwi.Returning("i tip 4"), "1002");
+		Assert.Contains("txt2: 3 paces", Kiwi.Screens(known.Play("click btn_play;wait 12;click btn_brag;wait 3", "--seed 2")).Last());
+		Assert.Equal("1002|1|1|0|0|0|0|0|0|0|12|EN", server.Player("1002"));
 	}
 
 	[Fact]

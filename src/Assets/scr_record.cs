@@ -29,9 +29,11 @@ public class scr_record : MonoBehaviour {
 		txt3 = (TextMesh)transform.FindChild("txt3").GetComponent(typeof(TextMesh));
 		var diff = GameControl.accumulated_paces - PlayerPrefs.GetInt("paces");
 		fruit = GameControl.accumulated_fruit;
+		if(diff > 0){
 		GameControl.accumulated_fruit += diff;
 		gc.SavePrefs("fruit",GameControl.accumulated_fruit);
 		gc.SavePrefs("paces",GameControl.accumulated_paces);
+		}
 		txt2.text = GameControl.accumulated_paces.ToString()+" "+LocaleSet.dir["points"];
 		txt3.text = fruit.ToString();
 		

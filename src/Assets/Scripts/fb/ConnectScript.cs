@@ -291,7 +291,7 @@ public class ConnectScript : MonoBehaviour {
 			if(PlayerPrefs.GetInt("music")>0) GameControl.source.Play();
 			else GameControl.source.Stop();
 			GameControl.accumulated_fruit = PlayerPrefs.GetInt("fruit");
-			gc.StartCoroutine(gc.Reset());
+			if(!bragging) gc.StartCoroutine(gc.Reset());
 		}
 
 		state.text = "pending";
