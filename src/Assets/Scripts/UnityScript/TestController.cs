@@ -159,19 +159,3 @@ public class TestController : UnityEngine.MonoBehaviour
 		}
 	}
 }
-[System.Serializable]
-public class ToggleBTN : UnityEngine.MonoBehaviour
-{
-	private UnityEngine.MeshRenderer off;
-	
-	public virtual void Start()
-	{
-		off = ((UnityEngine.MeshRenderer)(((UnityEngine.Component)(transform.FindChild("off"))).renderer));
-		off.enabled = false;
-	}
-	
-	public virtual void Toggle()
-	{
-		off.enabled = !off.enabled;
-	}
-}
