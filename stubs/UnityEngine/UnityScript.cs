@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine's script runtimes: UnityScript.Lang (Array, UnityBuiltins) and Boo.Lang.Runtime.RuntimeServices.
+// Stand-in of the Unity engine's script runtimes: UnityScript.Lang (Array, UnityBuiltins).
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
@@ -26,13 +26,5 @@ namespace UnityScript.Lang
 	public static class UnityBuiltins
 	{
 		public static int parseInt(string value) => int.Parse(value, CultureInfo.InvariantCulture);
-	}
-}
-
-namespace Boo.Lang.Runtime
-{
-	public static class RuntimeServices
-	{
-		public static string op_Addition(string lhs, object rhs) => lhs + rhs;
 	}
 }

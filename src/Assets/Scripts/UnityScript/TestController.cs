@@ -11,19 +11,14 @@ public class TestController : UnityEngine.MonoBehaviour
 	private bool mdown;
 	private float mdowny;
 	private float movedownY;
-	private float sensitivity;
-	
-	public TestController()
-	{
-		sensitivity = 0.1f;
-	}
+	private float sensitivity = 0.1f;
 	
 	public virtual void Start()
 	{
 		cam = UnityEngine.GameObject.FindGameObjectWithTag("Cam2D").transform;
 		paper = transform.FindChild("txt1");
-		output = ((UnityEngine.TextMesh)(((UnityEngine.Component)(paper)).GetComponent(typeof(UnityEngine.TextMesh))));
-		state = ((UnityEngine.TextMesh)(((UnityEngine.Component)(transform.FindChild("txt2"))).GetComponent(typeof(UnityEngine.TextMesh))));
+		output = (UnityEngine.TextMesh)paper.GetComponent(typeof(UnityEngine.TextMesh));
+		state = (UnityEngine.TextMesh)transform.FindChild("txt2").GetComponent(typeof(UnityEngine.TextMesh));
 		state.text = "pending";
 		output.text = "Initialize Facebook..";
 		FacebookAndroid.init(false);
@@ -36,44 +31,41 @@ public class TestController : UnityEngine.MonoBehaviour
 			ray = cam.camera.ScreenPointToRay(UnityEngine.Input.mousePosition);
 			mdown = true;
 			mdowny = UnityEngine.Input.mousePosition.y;
-			if (UnityEngine.Physics.Raycast(ray, out hit, (float)20))
+			if (UnityEngine.Physics.Raycast(ray, out hit, 20))
 			{
-				hitname = ((UnityEngine.Object)(hit.collider.gameObject)).name.ToString();
+				hitname = hit.collider.gameObject.name;
 				if (hitname.IndexOf("btn_") == 0)
 				{
 					hit.collider.animation.Play();
-					string buttonName = hitname;
-					if (buttonName == ("btn_login"))
+					if (hitname == "btn_login")
 					{
-						output.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(output.text, "\nLogin..");
+						output.text += "\nLogin..";
 						FacebookAndroid.login();
 					}
-					else if (buttonName == ("btn_logout"))
+					else if (hitname == "btn_logout")
 					{
-						output.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(output.text, "\nLogout..");
+						output.text += "\nLogout..";
 						FacebookAndroid.logout();
 					}
-					else if (buttonName == ("btn_valid"))
+					else if (hitname == "btn_valid")
 					{
-						bool valid;
-						valid = FacebookAndroid.isSessionValid();
-						output.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(output.text, Boo.Lang.Runtime.RuntimeServices.op_Addition("\nIs Session Valid?:", valid));
+						bool valid = FacebookAndroid.isSessionValid();
+						output.text += "\nIs Session Valid?:" + valid;
 					}
-					else if (buttonName == ("btn_uid"))
+					else if (hitname == "btn_uid")
 					{
-						output.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(output.text, "\nGet UID..");
-						Facebook.instance.graphRequest("me?fields=id", new System.Action<string, object>(Handler_UID));
+						output.text += "\nGet UID..";
+						Facebook.instance.graphRequest("me?fields=id", Handler_UID);
 					}
-					else if (buttonName == ("btn_friends"))
+					else if (hitname == "btn_friends")
 					{
-						output.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(output.text, "\nGet Friends..");
-						Facebook.instance.graphRequest("me/friends", new System.Action<string, object>(Handler_GetFriends));
+						output.text += "\nGet Friends..";
+						Facebook.instance.graphRequest("me/friends", Handler_GetFriends);
 					}
-					else if (buttonName == ("btn_dialog"))
+					else if (hitname == "btn_dialog")
 					{
-						output.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(output.text, "\nShow Post Dialog..");
-						System.Collections.Generic.Dictionary<string, string> properties;
-						properties = new System.Collections.Generic.Dictionary<string, string>();
+						output.text += "\nShow Post Dialog..";
+						System.Collections.Generic.Dictionary<string, string> properties = new System.Collections.Generic.Dictionary<string, string>();
 						properties["link"] = "http://kiwi-game.example/Kiwi";
 						properties["name"] = "Kiwi! the game";
 						properties["caption"] = "Play Kiwi! on Android, iOS, or the web!";
@@ -82,22 +74,16 @@ public class TestController : UnityEngine.MonoBehaviour
 				}
 			}
 		}
-		else
+		else if (UnityEngine.Input.GetMouseButtonUp(0))
 		{
-			if (UnityEngine.Input.GetMouseButtonUp(0))
-			{
-				mdown = false;
-			}
+			mdown = false;
 		}
-		if (mdown == true)
+		if (mdown)
 		{
 			sensitivity = 0.01f;
 			movedownY = (UnityEngine.Input.mousePosition.y - mdowny) * sensitivity;
-			float newY;
-			newY = paper.position.y + movedownY;
-			UnityEngine.Vector3 position;
-			position = paper.position;
-			position.y = newY;
+			UnityEngine.Vector3 position = paper.position;
+			position.y = paper.position.y + movedownY;
 			paper.position = position;
 			mdowny = UnityEngine.Input.mousePosition.y;
 		}
@@ -107,20 +93,16 @@ public class TestController : UnityEngine.MonoBehaviour
 	{
 		if (error != null)
 		{
-			output.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(output.text, Boo.Lang.Runtime.RuntimeServices.op_Addition("\nGetFriendsError:", error));
+			output.text += "\nGetFriendsError:" + error;
 			state.text = "friends=0";
 		}
 		else
 		{
-			output.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(output.text, "\nGetFriendsSuccess!");
-			string dataring;
-			dataring = Prime31.Json.jsonEncode(result);
-			int startIndex;
-			startIndex = 0;
-			int endIndex;
-			endIndex = 0;
-			string[] list;
-			list = dataring.Split(new char[] { "}, {"[0] });
+			output.text += "\nGetFriendsSuccess!";
+			string dataString = Prime31.Json.jsonEncode(result);
+			int startIndex = 0;
+			int endIndex = 0;
+			string[] list = dataString.Split('}');
 			for (int i = 0; i < list.Length - 1; i++)
 			{
 				startIndex = list[i].IndexOf("{\"id\":\"");
@@ -131,8 +113,8 @@ public class TestController : UnityEngine.MonoBehaviour
 					list[i] = list[i].Substring(startIndex, endIndex - startIndex);
 				}
 			}
-			dataring = new UnityScript.Lang.Array(((System.Collections.IEnumerable)(list))).join(",");
-			output.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(output.text, Boo.Lang.Runtime.RuntimeServices.op_Addition("\n", dataring));
+			dataString = new UnityScript.Lang.Array(list).join(",");
+			output.text += "\n" + dataString;
 			state.text = "friends=1";
 		}
 	}
@@ -141,20 +123,17 @@ public class TestController : UnityEngine.MonoBehaviour
 	{
 		if (error != null)
 		{
-			output.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(output.text, Boo.Lang.Runtime.RuntimeServices.op_Addition("\nGetUIDError:", error));
+			output.text += "\nGetUIDError:" + error;
 			state.text = "uid=0";
 		}
 		else
 		{
-			output.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(output.text, "\nGetUIDSuccess!");
-			string dataring;
-			dataring = Prime31.Json.jsonEncode(result);
-			int startIndex;
-			startIndex = dataring.IndexOf("\":\"") + 3;
-			int endIndex;
-			endIndex = dataring.IndexOf("\"}");
-			dataring = dataring.Substring(startIndex, endIndex - startIndex);
-			output.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(output.text, Boo.Lang.Runtime.RuntimeServices.op_Addition("\n", dataring));
+			output.text += "\nGetUIDSuccess!";
+			string dataString = Prime31.Json.jsonEncode(result);
+			int startIndex = dataString.IndexOf("\":\"") + 3;
+			int endIndex = dataString.IndexOf("\"}");
+			dataString = dataString.Substring(startIndex, endIndex - startIndex);
+			output.text += "\n" + dataString;
 			state.text = "uid=1";
 		}
 	}

@@ -5,7 +5,7 @@ public class ToggleBTN : UnityEngine.MonoBehaviour
 	
 	public virtual void Start()
 	{
-		off = ((UnityEngine.MeshRenderer)(((UnityEngine.Component)(transform.FindChild("off"))).renderer));
+		off = (UnityEngine.MeshRenderer)transform.FindChild("off").renderer;
 		off.enabled = false;
 	}
 	
