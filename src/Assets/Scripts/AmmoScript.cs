@@ -7,9 +7,6 @@ public class AmmoScript : UnityEngine.MonoBehaviour
     private UnityEngine.ParticleSystem pa;
     private UnityEngine.CapsuleCollider co;
     private bool isActive;
-    public AmmoScript()
-    {
-    }
 
     public virtual void Start()
     {
@@ -67,9 +64,9 @@ public class AmmoScript : UnityEngine.MonoBehaviour
                 this.co.enabled = false;
                 this.li.enabled = false;
                 this.pa.Stop();
-                UnityEngine.Vector3 vector1 = this.tr.position;
-                vector1.z = -60;
-                this.tr.position = vector1;
+                UnityEngine.Vector3 vector = this.tr.position;
+                vector.z = -60;
+                this.tr.position = vector;
             }
             yield return typeof(UnityEngine.WaitForEndOfFrame);
         }
@@ -94,9 +91,5 @@ public class AmmoScript : UnityEngine.MonoBehaviour
         UnityEngine.Vector3 vector = this.tr.position;
         vector.z = -60;
         this.tr.position = vector;
-    }
-
-    public virtual void Main()
-    {
     }
 }

@@ -36,9 +36,8 @@ public IEnumerator Magnet() {
             tr.position = Vector3.Lerp(tr.position, pos, 6 * Time.deltaTime);
             if (Vector2.Distance(tr.position, pos) < 0.5f) {
                 gc.CollectFruit(pos, effect);
-                int z = -50;
                 Vector3 v = tr.position;
-                v.z = z;
+                v.z = -50;
                 tr.position = v;
                 yield return typeof(WaitForEndOfFrame);
                 co.enabled = true;

@@ -24,7 +24,7 @@ public class KiwiScript : MonoBehaviour
 		shield = transform.FindChild("shield").gameObject;
 		li = (Light)shield.GetComponent(typeof(Light));
 		collider.isTrigger = true;
-		this.Reset();
+		Reset();
 	}
 	
 	public virtual void Reset()
@@ -32,7 +32,7 @@ public class KiwiScript : MonoBehaviour
 		rigidbody.velocity = Vector3.zero;
 		rigidbody.Sleep();
 		rigidbody.useGravity = false;
-		transform.localPosition = new Vector3((float)0, (float)34, (float)-6);
+		transform.localPosition = new Vector3(0, 34, -6);
 		transform.localEulerAngles = Vector3.zero;
 		shadow.active = true;
 		shield.active = false;
@@ -43,39 +43,36 @@ public class KiwiScript : MonoBehaviour
 	{
 		if (!GameControl.pause)
 		{
-			if (((UnityEngine.Object)co).name.IndexOf("fruit") == 0)
+			if (co.name.IndexOf("fruit") == 0)
 			{
-				((UnityEngine.Component)co).gameObject.SendMessage("Magnet", SendMessageOptions.DontRequireReceiver);
+				co.gameObject.SendMessage("Magnet", SendMessageOptions.DontRequireReceiver);
 			}
-			else if (((UnityEngine.Object)co).name.IndexOf("cloud") < 0)
+			else if (co.name.IndexOf("cloud") < 0)
 			{
 				if (shield.active)
 				{
-					GameControl.source.PlayOneShot(this.gc.sounds[1]);
+					GameControl.source.PlayOneShot(gc.sounds[1]);
 					gc.effects[1].gameObject.SendMessage("Burst", transform.position, SendMessageOptions.DontRequireReceiver);
-					GameControl.source.PlayOneShot(this.gc.sounds[4]);
-					gc.effects[3].parent = ((UnityEngine.Component)co).transform.parent;
+					GameControl.source.PlayOneShot(gc.sounds[4]);
+					gc.effects[3].parent = co.transform.parent;
 					gc.effects[3].gameObject.SendMessage("Burst", transform.position, SendMessageOptions.DontRequireReceiver);
-					int value = -24;
-					Vector3 vector = ((UnityEngine.Component)co).transform.position;
-					float num2;
-					vector.z = (num2 = value);
-					Vector3 vector2;
-					((UnityEngine.Component)co).transform.position = (vector2 = vector);
+					Vector3 vector = co.transform.position;
+					vector.z = -24;
+					co.transform.position = vector;
 					shield.active = false;
 				}
 				else
 				{
-					((UnityEngine.Component)co).animation.Play();
+					co.animation.Play();
 					shadow.active = false;
-					pos = this.transform.position;
+					pos = transform.position;
 					gc.StartCoroutine_Auto(gc.GameOver(pos));
 					collider.isTrigger = false;
 					rigidbody.useGravity = true;
 					pos.z = pos.z + 1;
 					pos.y = pos.y - 1;
 					pos.x = pos.x + 1;
-					rigidbody.AddExplosionForce((float)300, pos, (float)4, (float)1);
+					rigidbody.AddExplosionForce(300, pos, 4, 1);
 					trail.Stop();
 				}
 			}
@@ -84,14 +81,14 @@ public class KiwiScript : MonoBehaviour
 	
 	public virtual void Speed()
 	{
-		GameControl.source.PlayOneShot(this.gc.sounds[6]);
+		GameControl.source.PlayOneShot(gc.sounds[6]);
 		gc.effects[5].gameObject.SendMessage("Burst", transform.position, SendMessageOptions.DontRequireReceiver);
 	}
 	
 	public virtual IEnumerator Fly()
 	{
 		gc.StartCoroutine_Auto(gc.ColorFade(Color.red));
-		GameControl.source.PlayOneShot(this.gc.sounds[6]);
+		GameControl.source.PlayOneShot(gc.sounds[6]);
 		gc.effects[6].gameObject.SendMessage("Burst", transform.position, SendMessageOptions.DontRequireReceiver);
 		trail.Play();
 		flying = true;
@@ -120,15 +117,14 @@ public class KiwiScript : MonoBehaviour
 		GameControl.posyKiwi = 34;
 		trail.Stop();
 		flying = false;
-		yield break;
 	}
 	
 	public virtual IEnumerator ShieldOn()
 	{
 		gc.StartCoroutine_Auto(gc.ColorFade(Color.blue));
-		GameControl.source.PlayOneShot(this.gc.sounds[7]);
+		GameControl.source.PlayOneShot(gc.sounds[7]);
 		shield.active = true;
-		li.intensity = (float)0;
+		li.intensity = 0;
 		gc.effects[0].gameObject.SendMessage("Burst", transform.position, SendMessageOptions.DontRequireReceiver);
 		yield return new WaitForSeconds(0.2f);
 		while (li.intensity < 4)
@@ -141,6 +137,5 @@ public class KiwiScript : MonoBehaviour
 			li.intensity = li.intensity - 0.2f;
 			yield return typeof(WaitForEndOfFrame);
 		}
-		yield break;
 	}
 }

@@ -14,39 +14,36 @@ public class RankScript : MonoBehaviour
 		gc = (GameControl)GameObject.FindGameObjectWithTag("GameController").GetComponent(typeof(GameControl));
 		tr = transform;
 		yield return typeof(WaitForEndOfFrame);
-		string[] arr = tr.name.Split(new char[]{"_"[0]});
-		((TextMesh)tr.FindChild("txt_rank").GetComponent(typeof(TextMesh))).text = arr[0] as string;
+		string[] arr = tr.name.Split('_');
+		((TextMesh)tr.FindChild("txt_rank").GetComponent(typeof(TextMesh))).text = arr[0];
 		((TextMesh)tr.FindChild("txt").GetComponent(typeof(TextMesh))).text = "loading..";
-		WWW fbimage = new WWW("https://graph.facebook.com/" + (object)arr[2] + "/picture?width=140&height=140");
-		WWW fbname = new WWW("https://graph.facebook.com/" + (object)arr[2] + "?fields=name");
+		WWW fbimage = new WWW("https://graph.facebook.com/" + arr[2] + "/picture?width=140&height=140");
+		WWW fbname = new WWW("https://graph.facebook.com/" + arr[2] + "?fields=name");
 		yield return fbimage;
 		if (string.IsNullOrEmpty(fbimage.error))
 		{
-			((UnityEngine.Component)tr.FindChild("img")).renderer.material.mainTexture = fbimage.texture;
+			tr.FindChild("img").renderer.material.mainTexture = fbimage.texture;
 		}
 		yield return fbname;
 		if (!string.IsNullOrEmpty(fbname.error))
 		{
-			((TextMesh)tr.FindChild("txt").GetComponent(typeof(TextMesh))).text = (string)"error";
+			((TextMesh)tr.FindChild("txt").GetComponent(typeof(TextMesh))).text = "error";
 		}
 		else
 		{
 			String fbNameStr = null;
-			String[] str = fbname.text.Split(new char[]{"\""[0]});
+			String[] str = fbname.text.Split('"');
 			
-			if ((str[3] as string).Length > 16)
+			if (str[3].Length > 16)
 			{
-				str = (str[3] as string).Split(new char[]{" "[0]});
-				object obj = str[0];
-				fbNameStr = (System.String)obj;
+				str = str[3].Split(' ');
+				fbNameStr = str[0];
 			}
 			else
 			{
-				object obj = str[3];
-				fbNameStr = (System.String)obj;
+				fbNameStr = str[3];
 			}
 			((TextMesh)tr.FindChild("txt").GetComponent(typeof(TextMesh))).text = fbNameStr + "\n" + arr[1] + " " + LocaleSet.dir["points"];
 		}
-		yield break;
 	}
 }
