@@ -158,16 +158,12 @@ public class GameControl : MonoBehaviour
 		li    = cam3D.FindChild("Directional light").light;
 		
 		fader    = GameObject.FindGameObjectWithTag("Cam2D").guiTexture;
-		Rect temp;
-		int xx;
-		xx  = Screen.width; temp = fader.pixelInset; temp.width  = xx;    fader.pixelInset = temp;
-		int yy;
-		yy = Screen.height; temp = fader.pixelInset; temp.height = yy;    fader.pixelInset = temp;
-		
-		float xPos;
-		xPos = 0-Screen.width*0.50f; temp  = fader.pixelInset; temp.x = xPos; fader.pixelInset = temp;
-		float yPos;
-		yPos = 0-Screen.height*0.50f; temp = fader.pixelInset; temp.y = yPos; fader.pixelInset = temp;
+		Rect temp = fader.pixelInset;
+		temp.width  = Screen.width;
+		temp.height = Screen.height;
+		temp.x = 0-Screen.width*0.50f;
+		temp.y = 0-Screen.height*0.50f;
+		fader.pixelInset = temp;
 		fader.color = Color.black;
 		 
 		ears  = (AudioListener)cam3D.GetComponent(typeof(AudioListener));
@@ -419,7 +415,7 @@ public class GameControl : MonoBehaviour
 			yield return new WaitForSeconds(0.2f);
 			Destroy(screen_new.gameObject);
 		}
-		screen_new  = (Transform)Instantiate(Screens[p] as Transform);
+		screen_new  = (Transform)Instantiate(Screens[p]);
 
 	}
 
@@ -448,35 +444,23 @@ public class GameControl : MonoBehaviour
 		sky.renderer.material.SetTextureOffset ("_MainTex", new Vector2(scroll, 0));
 		
 		if (!pause) {
-			float tempz ;
-			tempz = Mathf.LerpAngle(pivot.eulerAngles.z, rotzPivot, 8*Time.deltaTime);
-			Vector3 tempv ;
-			tempv = pivot.eulerAngles;
-			tempv.z = tempz;
+			Vector3 tempv = pivot.eulerAngles;
+			tempv.z = Mathf.LerpAngle(pivot.eulerAngles.z, rotzPivot, 8*Time.deltaTime);
 			pivot.eulerAngles = tempv;
 		
-			float tempy;
-			tempy = Mathf.Lerp(kiwi.localPosition.y, posyKiwi, 8*Time.deltaTime);
-			Vector3 temp;
-			temp = kiwi.localPosition;
-			temp.y = tempy;
+			Vector3 temp = kiwi.localPosition;
+			temp.y = Mathf.Lerp(kiwi.localPosition.y, posyKiwi, 8*Time.deltaTime);
 			kiwi.localPosition = temp;
 	
 			if (KiwiScript.flying) {
-				float tpy ;
-				tpy = Mathf.Lerp(cam3D.position.y, kiwi.position.y+5, Time.deltaTime);
-				Vector3 ttemp ;
-				ttemp = cam3D.position;
-				ttemp.y = tpy;
+				Vector3 ttemp = cam3D.position;
+				ttemp.y = Mathf.Lerp(cam3D.position.y, kiwi.position.y+5, Time.deltaTime);
 				cam3D.position = ttemp;
 		
 			} else if (cam3D.position.y>15.1f) {
-				float ttpy;
-				ttpy = Mathf.Lerp(cam3D.position.y, 15, Time.deltaTime);
-				Vector3 ttemp2 ;
-				ttemp2 = cam3D.position;
-				ttemp2.y = ttpy;
-				cam3D.position = ttemp2;
+				Vector3 ttemp = cam3D.position;
+				ttemp.y = Mathf.Lerp(cam3D.position.y, 15, Time.deltaTime);
+				cam3D.position = ttemp;
 				
 		  }
 		  
@@ -487,20 +471,14 @@ public class GameControl : MonoBehaviour
 			
 			if (isAccelerating) {
 				for (int idx=0; idx<cliffs.Length;  idx++) {
-					float tpz; 
-					tpz  = cliffs[idx].position.z - mov2;
-					Vector3 ttemp ;
-					ttemp = cliffs[idx].position ;
-					ttemp.z = tpz;
+					Vector3 ttemp = cliffs[idx].position;
+					ttemp.z = cliffs[idx].position.z - mov2;
 					cliffs[idx].position = ttemp;
 				}
 			}  else  {
 				for (int idx=0; idx<cliffs.Length;  idx++) {
-					float tpz ;
-					tpz = cliffs[idx].position.z - mov;
-					Vector3 ttemp;
-					ttemp = cliffs[idx].position ;
-					ttemp.z = tpz;
+					Vector3 ttemp = cliffs[idx].position;
+					ttemp.z = cliffs[idx].position.z - mov;
 					cliffs[idx].position = ttemp;
 				}
 			}
@@ -520,22 +498,21 @@ public class GameControl : MonoBehaviour
 	
 	public virtual IEnumerator Move(string p) {
 		clip  = "Take 001";
-		string _switch_0 = p;
-		if (_switch_0=="R") {
+		if (p=="R") {
 			rotzPivot-=8;
 			clip  = "pitch_r";
 		}
-		else if (_switch_0=="L") {
+		else if (p=="L") {
 			rotzPivot+=8;
 			clip  = "pitch_l";
 		}
-		else if (_switch_0=="U") {
+		else if (p=="U") {
 			if (!KiwiScript.flying) {
 				posyKiwi+=2;
 				clip  = "pitch_u";
 			}
 		}
-		else if (_switch_0=="D") {
+		else if (p=="D") {
 			if (KiwiScript.flying) {
 				KiwiScript.flying  = false;
 				yield return typeof(WaitForEndOfFrame);
@@ -543,8 +520,6 @@ public class GameControl : MonoBehaviour
 			}
 			else posyKiwi-=2 ;   // up + down lenient between fly and non fly
 			clip  = "pitch_d";
-		}
-		else {
 		}
 			moveSound = true;
 			if (rotzPivot>8) {
@@ -656,10 +631,8 @@ public class GameControl : MonoBehaviour
 			}
 			p1 = null; p2 = null; p3 = null;
 			
-	  		Transform[] loc;
-			loc = null;
-			string _switch_1 = co.name;
-			switch (_switch_1) {
+	  		Transform[] loc = null;
+			switch (co.name) {
 				case  "cliff1": loc=cliff1; break ;
 				case  "cliff2": loc=cliff2; break ;
 				case  "cliff3": loc=cliff3; break ;
@@ -674,7 +647,7 @@ public class GameControl : MonoBehaviour
 
 			try {
 				if (ConnectScript.fbuids.length > 0 && !String.IsNullOrEmpty(ConnectScript.score_uid[accumulated_paces+3]) ) {
-					avatars = (UnityScript.Lang.Array)(System.Array)ConnectScript.score_uid[accumulated_paces+3].Split(',');
+					avatars = ConnectScript.score_uid[accumulated_paces+3].Split(',');
 					for (idx = 0; idx != 6; ++idx) Swap(ran,idx, UnityEngine.Random.Range(idx, 6));
 				}
 			}  catch(Exception) {
@@ -867,8 +840,7 @@ public class GameControl : MonoBehaviour
 			co.transform.position = temp;
 			
 			if (co.name.IndexOf("(")>0) co.name = co.name.Substring(0, co.name.IndexOf("("));
-			string _switch_2 = co.name;
-			switch (_switch_2) {
+			switch (co.name) {
 				case  "fruit"  :
 					fruit_avail++;  
 					break;
@@ -924,8 +896,7 @@ public class GameControl : MonoBehaviour
 	
 	public virtual void CollectFruit(Vector3 p, int q){
 	  source.PlayOneShot(sounds[0]);
-		string _switch_3 = q.ToString();
-		switch (_switch_3) {
+		switch (q.ToString()) {
 			case  "0"  :   // Fruit
 			    effects[0].gameObject.SendMessage("Burst", p, SendMessageOptions.DontRequireReceiver); 
 				break;
@@ -1007,11 +978,8 @@ public class GameControl : MonoBehaviour
 	    cam3D.position  = moveCam3D;
 		cam3D.eulerAngles = new Vector3(18.434f, 0f, 0f);
 	    rotzPivot  = 0;
-		int tv ;
-		tv = 0;
-		Vector3 temp;
-		temp = pivot.eulerAngles;
-		temp.z = tv;
+		Vector3 temp = pivot.eulerAngles;
+		temp.z = 0;
 		pivot.eulerAngles = temp;
 		
 		posyKiwi  		= 34;
@@ -1020,198 +988,142 @@ public class GameControl : MonoBehaviour
 		
 	    countspecial    = 0;
 		
-		Transform tempObject;
-		tempObject  = null;
 		fruit_avail = fruit.Length ;
 		fruit_ndx = 0;
-		foreach (Transform _o1 in fruit) {
-		    tempObject = _o1;
-			int tv2 ;
-			tv2 = -50;
-			Vector3 ttemp;
-			ttemp = tempObject.position;
-			ttemp.z = tv2;
-			tempObject.position = ttemp;
-			((Collider)tempObject.collider).enabled = true;
+		foreach (Transform tempObject in fruit) {
+			Vector3 position = tempObject.position;
+			position.z = -50;
+			tempObject.position = position;
+			tempObject.collider.enabled = true;
 			tempObject.parent = transform;
 		}
 		
 		cloud1_avail = cloud1.Length ;
 		cloud1_ndx = 0;
-		foreach (Transform _o2 in cloud1) {
-		    tempObject = _o2;
-			int tv3 ;
-			tv3 = -50;
-			Vector3 ttemp2;
-			ttemp2 = tempObject.position;
-			ttemp2.z = tv3;
-			tempObject.position = ttemp2;
+		foreach (Transform tempObject in cloud1) {
+			Vector3 position = tempObject.position;
+			position.z = -50;
+			tempObject.position = position;
 			tempObject.parent = transform;
 		}
 		
 		cloud2_avail = cloud2.Length ;
 		cloud2_ndx = 0;
-		foreach (Transform _o3 in cloud2) {
-		    tempObject = _o3;
-			int tv4 ;
-			tv4 = -50;
-			Vector3 ttemp3;
-			ttemp3 = tempObject.position;
-			ttemp3.z = tv4;
-			tempObject.position = ttemp3;
+		foreach (Transform tempObject in cloud2) {
+			Vector3 position = tempObject.position;
+			position.z = -50;
+			tempObject.position = position;
 			tempObject.parent = transform;
 		}
 
 		cloud3_avail = cloud3.Length ;
 		cloud3_ndx = 0;
-		foreach (Transform _o4 in cloud3) {
-		    tempObject = _o4;
-			int tv5 ;
-			tv5 = -50;
-			Vector3 ttemp4;
-			ttemp4 = tempObject.position;
-			ttemp4.z = tv5;
-			tempObject.position = ttemp4;
+		foreach (Transform tempObject in cloud3) {
+			Vector3 position = tempObject.position;
+			position.z = -50;
+			tempObject.position = position;
 			tempObject.parent = transform;
 		}
 		
 		
 		rock1_avail = rock1.Length ;
 		rock1_ndx = 0;
-		foreach (Transform _o5 in rock1) {
-		    tempObject = _o5;
-			int tv6 ;
-			tv6 = -50;
-			Vector3 ttemp5;
-			ttemp5 = tempObject.position;
-			ttemp5.z = tv6;
-			tempObject.position = ttemp5;
+		foreach (Transform tempObject in rock1) {
+			Vector3 position = tempObject.position;
+			position.z = -50;
+			tempObject.position = position;
 			tempObject.parent = transform;
 		}
 		
 		rock2_avail = rock2.Length ;
 		rock2_ndx = 0;
-		foreach (Transform _o6 in rock2) {
-		    tempObject = _o6;
-			int tv7 ;
-			tv7 = -50;
-			Vector3 ttemp6;
-			ttemp6 = tempObject.position;
-			ttemp6.z = tv7;
-			tempObject.position = ttemp6;
+		foreach (Transform tempObject in rock2) {
+			Vector3 position = tempObject.position;
+			position.z = -50;
+			tempObject.position = position;
 			tempObject.parent = transform;
 		}
 		
 		
 		rock1_avail = rock1.Length ;
 		rock1_ndx = 0;
-		foreach (Transform _o7 in rock1) {
-		    tempObject = _o7;
-			int tv8 ;
-			tv8 = -50;
-			Vector3 ttemp7;
-			ttemp7 = tempObject.position;
-			ttemp7.z = tv8;
-			tempObject.position = ttemp7;
+		foreach (Transform tempObject in rock1) {
+			Vector3 position = tempObject.position;
+			position.z = -50;
+			tempObject.position = position;
 			tempObject.parent = transform;
 		}
 		
 		
 		board1_avail = board1.Length ;
 		board1_ndx = 0;
-		foreach (Transform _o8 in board1) {
-		    tempObject = _o8;
-			int tv9 ;
-			tv9 = -50;
-			Vector3 ttemp8;
-			ttemp8 = tempObject.position;
-			ttemp8.z = tv9;
-			tempObject.position = ttemp8;
+		foreach (Transform tempObject in board1) {
+			Vector3 position = tempObject.position;
+			position.z = -50;
+			tempObject.position = position;
 			tempObject.parent = transform;
 		}
 		
 		board2_avail = board2.Length ;
 		board2_ndx = 0;
-		foreach (Transform _o9 in board2) {
-		    tempObject = _o9;
-			int tv10 ;
-			tv10 = -50;
-			Vector3 ttemp9;
-			ttemp9 = tempObject.position;
-			ttemp9.z = tv10;
-			tempObject.position = ttemp9;
+		foreach (Transform tempObject in board2) {
+			Vector3 position = tempObject.position;
+			position.z = -50;
+			tempObject.position = position;
 			tempObject.parent = transform;
 		}
 		
 		board3_avail = board3.Length ;
 		board3_ndx = 0;
-		foreach (Transform _o10 in board3) {
-		    tempObject = _o10;
-			int tv11 ;
-			tv11 = -50;
-			Vector3 ttemp10;
-			ttemp10 = tempObject.position;
-			ttemp10.z = tv11;
-			tempObject.position = ttemp10;
+		foreach (Transform tempObject in board3) {
+			Vector3 position = tempObject.position;
+			position.z = -50;
+			tempObject.position = position;
 			tempObject.parent = transform;
 		}
 		
 		
 		tree1_avail = tree1.Length ;
 		tree1_ndx = 0;
-		foreach (Transform _o11 in tree1) {
-		    tempObject = _o11;
-			int tv12 ;
-			tv12 = -50;
-			Vector3 ttemp11;
-			ttemp11 = tempObject.position;
-			ttemp11.z = tv12;
-			tempObject.position = ttemp11;
+		foreach (Transform tempObject in tree1) {
+			Vector3 position = tempObject.position;
+			position.z = -50;
+			tempObject.position = position;
 			tempObject.parent = transform;
 		}
 		
 		tree2_avail = tree2.Length ;
 		tree2_ndx = 0;
-		foreach (Transform _o12 in tree2) {
-		    tempObject = _o12;
-			int tv13 ;
-			tv13 = -50;
-			Vector3 ttemp12;
-			ttemp12 = tempObject.position;
-			ttemp12.z = tv13;
-			tempObject.position = ttemp12;
+		foreach (Transform tempObject in tree2) {
+			Vector3 position = tempObject.position;
+			position.z = -50;
+			tempObject.position = position;
 			tempObject.parent = transform;
 		}
 		
 		tree3_avail = tree3.Length ;
 		tree3_ndx = 0;
-		foreach (Transform _o13 in tree3) {
-		    tempObject = _o13;
-			int tv14 ;
-			tv14 = -50; 
-			Vector3 ttemp13;
-			ttemp13 = tempObject.position;
-			ttemp13.z = tv14;
-			tempObject.position = ttemp13;
+		foreach (Transform tempObject in tree3) {
+			Vector3 position = tempObject.position;
+			position.z = -50;
+			tempObject.position = position;
 			tempObject.parent = transform;
 		}
 		
 		ammo_ndx = 0;
-		foreach (Transform _o14 in ammo) {
-		    tempObject = _o14;
-			int tv15 ;
-			tv15 = -60;
-			Vector3 ttemp14;
-			ttemp14 = tempObject.position;
-			ttemp14.z = tv15;
-			tempObject.position = ttemp14;
-			((Collider)tempObject.collider).enabled = false;
+		foreach (Transform tempObject in ammo) {
+			Vector3 position = tempObject.position;
+			position.z = -60;
+			tempObject.position = position;
+			tempObject.collider.enabled = false;
 			tempObject.parent = transform;
 		}
 		
-		foreach (avatar _o15 in GetComponentsInChildren<avatar>()) {
-		    tempObject = _o15.transform;
-			tempObject.position = new Vector3(tempObject.position.x, tempObject.position.y, -50);
+		foreach (avatar friend in GetComponentsInChildren<avatar>()) {
+			Transform tempObject = friend.transform;
+			Vector3 position = tempObject.position;
+			position.z = -50;
+			tempObject.position = position;
 			tempObject.parent = transform;
 		}
 		
@@ -1229,21 +1141,15 @@ public class GameControl : MonoBehaviour
 	
 		while (kiwi.localPosition.z<-0.1f) {
 			while(pause)  yield return typeof(WaitForEndOfFrame);
-			float lp;
-			lp  = Mathf.Lerp(kiwi.localPosition.z, 0, 3*Time.deltaTime);
-			Vector3 tempk;
-			tempk = kiwi.localPosition;
-			tempk.z = lp;
+			Vector3 tempk = kiwi.localPosition;
+			tempk.z = Mathf.Lerp(kiwi.localPosition.z, 0, 3*Time.deltaTime);
 			kiwi.localPosition = tempk;
 			yield return typeof(WaitForEndOfFrame);     
 		}
 		
-		int tv16 ;
-		tv16 = 0;
-		Vector3 ttemp15;
-		ttemp15 = kiwi.localPosition;
-		ttemp15.z = tv16;
-		kiwi.localPosition = ttemp15;
+		temp = kiwi.localPosition;
+		temp.z = 0;
+		kiwi.localPosition = temp;
 		
 		System.GC.Collect();
 
@@ -1314,8 +1220,8 @@ public class GameControl : MonoBehaviour
 	
 	public virtual void EnableMagnet() {
 	    SphereCollider sco = null;
-	    foreach (Transform _o15 in fruit) {
-	    sco = (SphereCollider)_o15.GetComponent(typeof(SphereCollider));
+	    foreach (Transform tempObject in fruit) {
+	    sco = (SphereCollider)tempObject.GetComponent(typeof(SphereCollider));
 	    sco.radius =  6;
 	  	}
 	}
@@ -1324,8 +1230,8 @@ public class GameControl : MonoBehaviour
 	public virtual  IEnumerator DisableMagnet() {
 		yield return typeof(WaitForEndOfFrame);
 	    SphereCollider sco = null;
-	    foreach (Transform _o16 in fruit) {
-		    sco = (SphereCollider)_o16.GetComponent(typeof(SphereCollider));
+	    foreach (Transform tempObject in fruit) {
+		    sco = (SphereCollider)tempObject.GetComponent(typeof(SphereCollider));
 		    sco.radius =  2;
 		}
 	}
@@ -1333,8 +1239,7 @@ public class GameControl : MonoBehaviour
 	
 	public virtual void StartFrom(int p){
 	    accumulated_paces = p;
-		string _switch_4 = p.ToString();
-		switch (_switch_4) {
+		switch (p.ToString()) {
 			case  "0"  :
 				mov = 0.2f;
 				tScale = 1;
